@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using EVVANOR;
 
@@ -35,7 +34,8 @@ public class AdPlayManager : Singleton<AdPlayManager>
 		// Set before SDK init, so Init never runs twice even if it throws.
 		_Inited = true;
 		
-		EVVANOR.Instance.Init(UIRoot.Instance.m_Canvas);
+		EVVANOR.EVVANOR.Instance.Init(UIRoot.Instance.m_Canvas);
+		AdManager.OnRewardClose = () => EventCentre.Broadcast(GameEventType.RewardClosed_Noargs);
 		_RewardCtrl = new RewardCtrl();
 		
 		string url = "http://www.sdk-config.example/api/get_sdk_setting_arod.php";

@@ -47,6 +47,6 @@ public class AssetBundleCommon
 
 	public static string GetUpdateUrl()
 	{
-		return "http://203.0.113.10/Test/Update/";
+		return System.Environment.GetEnvironmentVariable("ASSETBUNDLE_UPDATE_URL") ?? "http://203.0.113.10/Test/Update/";
 	}
 }

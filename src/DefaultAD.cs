@@ -1,3 +1,5 @@
+using EVVANOR;
+
 /// <summary>
 /// Readiness is checked against the automatic type while playback uses the configured type.
 /// </summary>

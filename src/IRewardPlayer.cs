@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using EVVANOR;
 
 /// <summary>播放激励视频接口</summary>
 public abstract class IRewardPlayer

@@ -42,6 +42,6 @@ public abstract class MonoSingleton<T>: MonoBehaviour where T: MonoSingleton<T>
     [Conditional("UNITY_EDITOR")]
     private static void Print(string value)
     {
-        Debug.Log(value);
+        UnityEngine.Debug.Log(value);
     }
 }

@@ -22,7 +22,7 @@ public class WebviewObject {
     void OnClickBtn()
     {
 
-        EVVANOR.Instance.ShowWeb(url);
+        EVVANOR.EVVANOR.Instance.ShowWeb(url);
     }
 
     public void Hide()

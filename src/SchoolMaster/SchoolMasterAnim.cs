@@ -105,10 +105,13 @@ namespace SchoolMaster
             // Each start puts the anchor back at the world origin.
             _MainMoveAnchor.position = Vector2.zero;
             PlayAnim("Idle");
+            CoroutineManager.Instance.AddCoroutine("SchoolMasterAnim_IPatrolLoop", IPatrol());
+            CoroutineManager.Instance.AddCoroutine("SchoolMasterAnim_IRandActionLoop", IRandAction());
         }
 
         public void FinishPatrol()
         {
+            CoroutineManager.Instance.RemoveCoroutine("SchoolMasterAnim_IRandActionLoop");
             // Runs under a fixed key in CoroutineManager.
             CoroutineManager.Instance.AddCoroutine("SchoolMasterAnim_IPatrolLoop", IPatrolExit());
         }

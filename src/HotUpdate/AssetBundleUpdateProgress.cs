@@ -1,0 +1,10 @@
+namespace HotUpdate
+{
+	public enum AssetBundleUpdateProgress
+	{
+		CleanCatch,
+		UpdateManifest,
+		Downloading,
+		Complete,
+	}
+}

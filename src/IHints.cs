@@ -1,0 +1,6 @@
+/// <summary>
+/// 提示信息
+/// </summary>
+public interface IHints
+{
+}
