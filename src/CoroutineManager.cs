@@ -81,9 +81,10 @@ public class CoroutineManager : MonoBehaviour, ICoroutineManager
 			Action();
 		}
 		var name = keyName;
-		// Add throws if the key is already running; unlike AddCoroutine this overload does not
-		// replace it.
-		m_Coroutines.Add(name, StartCoroutine(Delay(Time, OnDelayFinished)));
+		// Add throws if the key is already running, before the delay starts; unlike AddCoroutine
+		// this overload does not replace it.
+		m_Coroutines.Add(name, null);
+		m_Coroutines[name] = StartCoroutine(Delay(Time, OnDelayFinished));
 	}
 
 	IEnumerator Delay(int Frame, Action Action)

@@ -66,7 +66,9 @@ public static class Program
 
         root.m_transManager = Child(uiRoot.transform, "TransitionManager").gameObject.AddComponent<TransitionManager>();
         root.m_transManager._transitionTweenNode = Child(root.m_transManager.transform, "TransitionImage");
-        root.m_transManager._transitionTweenNode.gameObject.AddComponent<Image>().color = Color.clear;
+        var fade = root.m_transManager._transitionTweenNode.gameObject.AddComponent<Image>();
+        fade.color = Color.clear;
+        fade.raycastTarget = false;
 
         gameManager.SetActive(true);
         uiRoot.SetActive(true);

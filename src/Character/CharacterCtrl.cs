@@ -129,10 +129,8 @@ namespace Character
                 var maxLv = item.Value.MaxLevel;
                 if (character.Level < maxLv)
                 {
-                    int nextLv = character.Level+1;
-                    // LevelData is indexed by the next level, so it must hold an entry for every
-                    // level up to MaxLevel.
-                    var needLv = item.Value.LevelData[nextLv].LeveUpLimitValue.ToInt(int.MaxValue);
+                    // LevelData[level] holds what the next level-up needs, as in CharacterLevelUp.
+                    var needLv = item.Value.LevelData[character.Level].LeveUpLimitValue.ToInt(int.MaxValue);
                     int myLv = Singleton<GameView.RiddleCtrl>.Instance.GetTotalLevelCount();
                     if (needLv <= myLv)
                     {

@@ -23,17 +23,11 @@ namespace GameView
         }
 
         /// <summary>
-        /// Number of levels cleared at least once.
+        /// Riddle clears in total, as character level-ups count them.
         /// </summary>
         public int GetTotalLevelCount()
         {
-            int count = 0;
-            foreach (var state in _States.DataDic.Values)
-            {
-                if (state.ClearCount > 0)
-                    count++;
-            }
-            return count;
+            return _States.TotalClearCount();
         }
     }
 }

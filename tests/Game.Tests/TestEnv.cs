@@ -35,6 +35,7 @@ public static class TestEnv
     public static void Reset(bool keepSave = false)
     {
         EngineLoop.Reset();
+        Input.ResetInputAxes();
         Time.timeScale = 1f;
         Errors.Clear();
         Application.OpenedUrls.Clear();
