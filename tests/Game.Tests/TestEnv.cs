@@ -19,6 +19,8 @@ public static class TestEnv
 
     /// <summary>Errors and exceptions logged since the last Reset.</summary>
     public static readonly List<string> Errors = new List<string>();
+    /// <summary>Every message logged since the last Reset.</summary>
+    public static readonly List<string> Log = new List<string>();
 
     [ModuleInitializer]
     internal static void Init()
@@ -26,6 +28,7 @@ public static class TestEnv
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
         Application.logMessageReceived += (message, stackTrace, type) =>
         {
+            Log.Add(message);
             if (type == LogType.Error || type == LogType.Exception)
                 Errors.Add(message + "\n" + stackTrace);
         };
@@ -38,6 +41,7 @@ public static class TestEnv
         Input.ResetInputAxes();
         Time.timeScale = 1f;
         Errors.Clear();
+        Log.Clear();
         Application.OpenedUrls.Clear();
         if (Directory.Exists(DataPath) && !keepSave)
             Directory.Delete(DataPath, true);
@@ -54,6 +58,15 @@ public static class TestEnv
                     b.GetField("_Instance", statics).SetValue(null, null);
             }
         }
+        AdPlayManager.IsExpressFeedFree = false;
+
+        // The SDK stand-in's process-wide state.
+        typeof(EVVANOR.AdManager).GetField("instance", statics).SetValue(null, null);
+        typeof(EVVANOR.IAPManager).GetField("instance", statics).SetValue(null, null);
+        typeof(EVVANOR.Tools).GetField("notificationOpen", statics).SetValue(null, false);
+        typeof(EVVANOR.GDTAdsMgr).GetField("m_Ad", statics).SetValue(null, null);
+        EVVANOR.AdManager.OnRewardClose = null;
+        EVVANOR.EVVANOR.ChannelName = "TapTap";
     }
 
     /// <summary>
