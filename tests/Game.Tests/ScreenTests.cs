@@ -185,11 +185,17 @@ public class ScreenTests
     [Fact]
     public void J13_UIRootAdaptsShowsTextsTransitionsShakesAndTips()
     {
-        Screen.width = 1024; Screen.height = 768; UIRoot.IsPad = false;
-        TestEnv.Boot();
+        void BootOn(int width, int height)
+        {
+            TestEnv.Reset();
+            Screen.width = width;
+            Screen.height = height;
+            Program.BuildScene();
+            TestEnv.Tick(3);
+        }
+        BootOn(1024, 768);
         Assert.Equal((0f, true), (UIRoot.Instance.GetComponent<CanvasScaler>().matchWidthOrHeight, UIRoot.IsPad));
-        Screen.width = 2436; Screen.height = 1125; UIRoot.IsPad = false;
-        TestEnv.Boot();
+        BootOn(2436, 1125);
         var root = UIRoot.Instance;
         Assert.Equal((1f, false), (root.GetComponent<CanvasScaler>().matchWidthOrHeight, UIRoot.IsPad));
         Screen.width = 1136; Screen.height = 640;

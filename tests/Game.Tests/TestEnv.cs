@@ -26,6 +26,7 @@ public static class TestEnv
     internal static void Init()
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
+        AppDomain.CurrentDomain.ProcessExit += (sender, args) => Directory.Delete(DataPath, true);
         Application.logMessageReceived += (message, stackTrace, type) =>
         {
             Log.Add(message);
@@ -39,6 +40,9 @@ public static class TestEnv
     {
         EngineLoop.Reset();
         Input.ResetInputAxes();
+        Input.mousePosition = Vector3.zero;
+        Screen.width = 1136;
+        Screen.height = 640;
         Time.timeScale = 1f;
         Errors.Clear();
         Log.Clear();
@@ -59,6 +63,7 @@ public static class TestEnv
             }
         }
         AdPlayManager.IsExpressFeedFree = false;
+        UIRoot.IsPad = false;
 
         // The SDK stand-in's process-wide state.
         typeof(EVVANOR.AdManager).GetField("instance", statics).SetValue(null, null);
