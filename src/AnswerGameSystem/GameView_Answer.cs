@@ -81,6 +81,8 @@ namespace AnswerGameSystem
         {
             _Game.ExitGame();
             MonoSingleton<GameViewManager>.Instance.CloseWindow(GameViewName.GameView_Answer);
+            // Back to the view the quiz entry closed.
+            MonoSingleton<GameViewManager>.Instance.OpenWindow<GameViewBase>(GameViewName.GameView_HangUp);
             Singleton<AnswerGameCtrl>.Instance.FinishGame();
         }
     }

@@ -192,7 +192,7 @@ public class QuizTests
         Assert.Equal(seen.Select(q => q.ID), stats.Values.OrderBy(s => s.Order).Select(s => s.QuestionID));
 
         // Back on the hang-up view: one play fewer and the cooldown stops a new round.
-        item = OpenHangUp();
+        Assert.True(item.gameObject.activeInHierarchy);
         Assert.Equal("2/3", item.TimeLimit.text);
         Assert.True(item._CD_Node.gameObject.activeSelf);
         Assert.Matches(@"^正在收作业\n0[45]:\d\d$", item._CD_Text.text);
@@ -225,7 +225,7 @@ public class QuizTests
         Assert.False(stats[2].IsComplete || stats[2].AnswerChooseRight);
         Assert.Equal(view._Game.ShownAnswerForJudgeID, stats[2].ShownAnswerID);
         Assert.Equal(2, LocalDataManager.Load<PlayState>().AnswerGameState.TodayPlayTimes);
-        Assert.Equal("1/3", OpenHangUp().TimeLimit.text);
+        Assert.Equal("1/3", item.TimeLimit.text);
         Assert.Empty(TestEnv.Errors);
     }
 
