@@ -25,12 +25,14 @@ public class TimerManager : MonoSingleton<TimerManager>
         // A snapshot, since a callback may add or replace timers.
         foreach (var pair in new List<KeyValuePair<string, TimerInfo>>(_Timers))
         {
-            pair.Value._Remain -= Time.deltaTime;
-            if (pair.Value._Remain > 0)
+            TimerInfo timer;
+            if (!_Timers.TryGetValue(pair.Key, out timer) || timer != pair.Value)
                 continue;
-            if (_Timers.TryGetValue(pair.Key, out TimerInfo current) && current == pair.Value)
-                _Timers.Remove(pair.Key);
-            pair.Value._CallBack();
+            timer._Remain -= Time.deltaTime;
+            if (timer._Remain > 0)
+                continue;
+            _Timers.Remove(pair.Key);
+            timer._CallBack();
         }
     }
 }
