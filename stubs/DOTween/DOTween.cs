@@ -13,11 +13,10 @@ namespace DG.Tweening
 
         public static Sequence Sequence() => new Sequence();
 
-        // Kills every tween; with destroy the updater object goes too.
-        public static void Clear(bool destroy = false)
+        // Kills every tween.
+        public static void Clear()
         {
             foreach (Tween t in tweens.ToArray()) Drop(t);
-            if (destroy && updater != null) UnityEngine.Object.Destroy(updater.gameObject);
         }
 
         internal static void Add(Tween t)

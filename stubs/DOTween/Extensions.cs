@@ -80,21 +80,10 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T Play<T>(this T t) where T : Tween
-        {
-            if (Controllable(t) && !t.playing && !t.complete)
-            {
-                t.playing = true;
-                if (t.playedOnce) Tween.Call(t.onPlay);
-            }
-            return t;
-        }
-
-        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1)
+        public static void Restart(this Tween t, bool includeDelay = true)
         {
             if (!Controllable(t)) return;
             if (t.TargetGone) { DOTween.Drop(t); return; }
-            if (changeDelayTo >= 0f) t.delay = changeDelayTo;
             if (!t.startupDone) { t.startupDone = true; t.Startup(); }
             t.Rewind();
             t.delayElapsed = includeDelay ? 0f : t.delay;
@@ -103,11 +92,10 @@ namespace DG.Tweening
 
         public static bool IsPlaying(this Tween t) => t.alive && t.playing && !t.complete;
 
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
             if (!Controllable(t)) return;
-            if (complete) t.Complete();
-            if (t.alive) DOTween.Drop(t);
+            DOTween.Drop(t);
         }
 
         // Jumps to the end (callbacks included); no effect on infinite loops.
@@ -146,14 +134,12 @@ namespace DG.Tweening
             });
         }
 
-        internal static Tweener Float(UnityEngine.Object target, float duration, Func<float> get, Action<float> set,
-            float end, bool snapping)
+        internal static Tweener Float(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float end)
         {
-            var options = new VectorOptions { snapping = snapping };
             return new Tweener(target, duration, t =>
             {
                 float s = get(), d = t.relative ? end : end - s;
-                return r => set(options.Snap(s + d * r));
+                return r => set(s + d * r);
             });
         }
 
@@ -184,16 +170,15 @@ namespace DG.Tweening
             => Make.Vector(target, duration, () => target.eulerAngles, v => target.eulerAngles = v, endValue,
                 new VectorOptions { shortWay = mode == RotateMode.Fast });
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-            => Make.Vector(target, duration, () => target.position, v => target.position = v, endValue,
-                new VectorOptions { snapping = snapping });
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+            => Make.Vector(target, duration, () => target.position, v => target.position = v, endValue, default);
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
             => Make.Float(target, duration, () => target.position.x, x =>
             {
                 Vector3 p = target.position;
                 target.position = new Vector3(x, p.y, p.z);
-            }, endValue, snapping);
+            }, endValue);
     }
 
     public static class DOTweenModuleUI
@@ -204,13 +189,13 @@ namespace DG.Tweening
 
         public static Tweener DOColor(this Text target, Color endValue, float duration) => Make.ColorTo(target, endValue, duration);
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
             => Make.Float(target, duration, () => target.anchoredPosition.x,
-                x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y), endValue, snapping);
+                x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y), endValue);
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
             => Make.Float(target, duration, () => target.anchoredPosition.y,
-                y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue, snapping);
+                y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue);
 
         // A path through vibrato-per-second random offsets around the start (shrinking when fadeOut) back to the start.
         public static Tweener DOShakeAnchorPos(this RectTransform target, float duration, Vector2 strength, int vibrato = 10,

@@ -8,7 +8,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InOutSine, OutCubic, InBack, OutBack, OutQuad }
+    public enum Ease { Linear, InOutSine, OutCubic, InBack, OutBack, OutQuad }
 
     public enum LoopType { Restart, Yoyo }
 

@@ -1,6 +1,6 @@
 // Stand-in for the EVVANOR SDK's ad manager: ads are a service that is not rebuilt here. Rewarded and
 // interstitial ads are filled unless a caller switches the fill off (RewardFill, InterFill); a rewarded
-// ad plays for one frame; banner, interstitial, clue (cube) and feed ads keep a shown/hidden state.
+// ad plays for one frame; clue (cube) and feed ads keep a shown/hidden state, interstitials a count.
 using System;
 using UnityEngine;
 
@@ -15,7 +15,6 @@ namespace EVVANOR
 
         public bool RewardFill = true;
         public bool InterFill = true;
-        public bool IsBannerShown { get; private set; }
         public bool IsClueShown { get; private set; }
         public bool IsExpressFeedShown { get; private set; }
         public int InterstitialShownCount { get; private set; }
@@ -46,8 +45,8 @@ namespace EVVANOR
                 InterstitialShownCount++;
         }
 
-        public void ShowBannerAd() { IsBannerShown = true; Log("ShowBannerAd"); }
-        public void HideBannerAd() { IsBannerShown = false; Log("HideBannerAd"); }
+        public void ShowBannerAd() { Log("ShowBannerAd"); }
+        public void HideBannerAd() { Log("HideBannerAd"); }
         public void ShowClueAd() { IsClueShown = true; Log("ShowClueAd"); }
         public void HideClueAd() { IsClueShown = false; Log("HideClueAd"); }
         public void ShowExpressFeedAd() { IsExpressFeedShown = true; Log("ShowExpressFeedAd"); }

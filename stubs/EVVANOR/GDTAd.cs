@@ -1,6 +1,6 @@
 // Stand-in for the EVVANOR SDK's GDT (Tencent ads) Android bridge: the ad network is a service that is not
 // rebuilt here. Once initialised with a config every ad is ready; a rewarded ad plays for one frame;
-// banner, clue (cube) and feed ads keep a shown/hidden state.
+// banner and feed ads keep a shown/hidden state.
 using System;
 using UnityEngine;
 
@@ -28,7 +28,6 @@ namespace EVVANOR
     {
         public GDTAdConfig config { get; private set; }
         public bool IsBannerShown { get; private set; }
-        public bool IsClueShown { get; private set; }
         public bool IsExpressFeedShown { get; private set; }
         public int InterstitialShownCount { get; private set; }
 
@@ -65,8 +64,8 @@ namespace EVVANOR
 
         public void ShowBannerAd() { IsBannerShown = Ready; Log("ShowBannerAd"); }
         public void HideBannerAd() { IsBannerShown = false; Log("HideBannerAd"); }
-        public void ShowClueAd() { IsClueShown = Ready; Log("ShowClueAd"); }
-        public void HideClueAd() { IsClueShown = false; Log("HideClueAd"); }
+        public void ShowClueAd() { Log("ShowClueAd"); }
+        public void HideClueAd() { Log("HideClueAd"); }
         public void ShowExpressFeedAd() { IsExpressFeedShown = Ready; Log("ShowExpressFeedAd"); }
         public void HideExpressFeedAd() { IsExpressFeedShown = false; Log("HideExpressFeedAd"); }
     }

@@ -2,7 +2,7 @@
 // own JSON format:
 //   {"assets": [ asset, ... ]}
 //   asset: {"type": "GameObject" | "AudioClip" | "Sprite" | "TextAsset", "name": "..."}
-//     TextAsset: "text": "...";  AudioClip: optional "length" (seconds);  Sprite: name only.
+//     TextAsset: "text": "...";  AudioClip and Sprite: name only.
 //     GameObject (a prefab, children have the same shape):
 //       "active" (default true), "rect" (true = RectTransform), optional "position" (local),
 //       "localScale", "anchoredPosition", "sizeDelta", "anchorMin", "anchorMax", "pivot"
@@ -25,10 +25,9 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
-        internal float m_Progress = 0f;
 
         public bool isDone { get { return m_IsDone; } }
-        public float progress { get { return m_IsDone ? 1f : m_Progress; } }
+        public float progress { get { return m_IsDone ? 1f : 0f; } }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -77,8 +76,6 @@ namespace UnityEngine
 
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-
         public Object LoadAsset(string name, Type type)
         {
             foreach (var a in m_Assets)
@@ -121,7 +118,7 @@ namespace UnityEngine
                     {
                         case "GameObject": asset = ReadGameObject(a, null); break;
                         case "Sprite": asset = new Sprite(); break;
-                        case "AudioClip": asset = new AudioClip { length = (float?)a["length"] ?? 0f }; break;
+                        case "AudioClip": asset = new AudioClip(); break;
                         case "TextAsset": asset = new TextAsset((string)a["text"] ?? ""); break;
                         default: throw new FormatException("unknown asset type '" + type + "'");
                     }

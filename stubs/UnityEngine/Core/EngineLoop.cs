@@ -11,7 +11,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }
@@ -30,7 +29,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += deltaTime;
 
             var ops = s_PendingOps.ToArray();
             s_PendingOps.Clear();
@@ -76,7 +74,7 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_Destroys.Clear();
             s_PendingOps.Clear();
-            Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = 0f;
+            Time.deltaTime = Time.unscaledDeltaTime = Time.time = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Application.OpenedUrls.Clear();

@@ -11,8 +11,6 @@ namespace UnityEngine
         internal bool m_InScene;
         internal bool m_Dying;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool inScene)
@@ -112,27 +110,27 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
             var list = new List<T>();
-            Collect(this, includeInactive, list, true);
+            Collect(this, list, true);
             return list.Count > 0 ? list[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(this, includeInactive, list, false);
+            Collect(this, list, false);
             return list.ToArray();
         }
 
-        static bool Collect<T>(GameObject go, bool includeInactive, List<T> list, bool firstOnly)
+        static bool Collect<T>(GameObject go, List<T> list, bool firstOnly)
         {
-            if (!includeInactive && !go.ActiveChain) return false;
+            if (!go.ActiveChain) return false;
             foreach (var c in go.m_Components)
                 if (c.m_Alive && c is T t) { list.Add(t); if (firstOnly) return true; }
             foreach (var ch in go.transform.m_Children)
-                if (Collect(ch.gameObject, includeInactive, list, firstOnly)) return true;
+                if (Collect(ch.gameObject, list, firstOnly)) return true;
             return false;
         }
 

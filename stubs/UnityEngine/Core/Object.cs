@@ -27,7 +27,7 @@ namespace UnityEngine
             set { if (this is Component c) { if ((object)c.m_GameObject != null) c.m_GameObject.m_Name = value; } else m_Name = value; }
         }
 
-        internal string m_NameRaw { get { return m_Name; } set { m_Name = value; } }
+        internal string m_NameRaw { set { m_Name = value; } }
 
         public int GetInstanceID() { return m_InstanceID; }
 

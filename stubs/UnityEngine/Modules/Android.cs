@@ -13,7 +13,7 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         const string UnityPlayer = "com.unity3d.player.UnityPlayer";
         const string Activity = "com.unity3d.player.UnityPlayerActivity";
@@ -54,10 +54,6 @@ namespace UnityEngine
             if (value is T result)
                 return result;
             throw new AndroidJavaException("java.lang.ClassCastException: " + value.GetType().Name + " is not " + typeof(T).Name);
-        }
-
-        public void Dispose()
-        {
         }
     }
 

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         [SerializeField] private AudioClip m_audioClip;
         [SerializeField] private bool m_PlayOnAwake = true;
-        [SerializeField] private float m_Volume = 1f;
         [SerializeField] private bool m_Loop;
         private bool m_Playing;
         private bool m_Paused;
@@ -22,12 +21,6 @@ namespace UnityEngine
         {
             get => m_PlayOnAwake;
             set => m_PlayOnAwake = value;
-        }
-
-        public float volume
-        {
-            get => m_Volume;
-            set => m_Volume = Mathf.Clamp(value, 0f, 1f);
         }
 
         public bool loop

@@ -16,15 +16,7 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        protected virtual void Start()
-        {
-        }
-
         protected virtual void OnDisable()
-        {
-        }
-
-        protected virtual void OnDestroy()
         {
         }
     }
@@ -66,9 +58,6 @@ namespace UnityEngine.EventSystems
                 raycastResults.Add(new RaycastResult
                 {
                     gameObject = hits[i].graphic.gameObject,
-                    index = i,
-                    depth = hits.Count - 1 - i,
-                    screenPosition = eventData.position,
                 });
             }
         }
@@ -105,10 +94,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public float distance;
-        public int index;
-        public int depth;
-        public Vector2 screenPosition;
     }
 
     public class BaseEventData
@@ -123,8 +108,6 @@ namespace UnityEngine.EventSystems
         public enum InputButton
         {
             Left = 0,
-            Right = 1,
-            Middle = 2,
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)

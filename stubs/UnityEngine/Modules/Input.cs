@@ -1,37 +1,24 @@
 // Stand-in for UnityEngine's Input, Screen, SystemInfo and Camera. The host sets what a device would report:
-// the mouse position, button presses (SetMouseButtonDown/SetMouseButtonUp answer for the next frame only),
+// the mouse position, button releases (SetMouseButtonUp answers for the next frame only),
 // the screen size and the device model. The camera maps screen to world one to one.
 namespace UnityEngine
 {
     public class Input
     {
         const int Buttons = 3;
-        static readonly int[] s_DownFrame = { -1, -1, -1 };
         static readonly int[] s_UpFrame = { -1, -1, -1 };
 
         public static Vector3 mousePosition { get; set; }
 
-        // Stand-in members: the press or release shows on the next frame.
-        public static void SetMouseButtonDown(int button) => s_DownFrame[button] = Time.frameCount + 1;
-
+        // Stand-in member: the release shows on the next frame.
         public static void SetMouseButtonUp(int button) => s_UpFrame[button] = Time.frameCount + 1;
 
-        public static bool GetMouseButtonDown(int button) => Valid(button) && s_DownFrame[button] == Time.frameCount;
-
         public static bool GetMouseButtonUp(int button) => Valid(button) && s_UpFrame[button] == Time.frameCount;
-
-        // Held from the frame of the press until the frame of the release.
-        public static bool GetMouseButton(int button)
-        {
-            if (!Valid(button) || s_DownFrame[button] < 0 || Time.frameCount < s_DownFrame[button])
-                return false;
-            return s_UpFrame[button] < s_DownFrame[button] || Time.frameCount < s_UpFrame[button];
-        }
 
         public static void ResetInputAxes()
         {
             for (int i = 0; i < Buttons; i++)
-                s_DownFrame[i] = s_UpFrame[i] = -1;
+                s_UpFrame[i] = -1;
         }
 
         static bool Valid(int button) => button >= 0 && button < Buttons;

@@ -80,12 +80,8 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string name;
-
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-
-        public bool IsName(string name) => this.name == name;
     }
 
     public class Animator : Behaviour
@@ -120,7 +116,6 @@ namespace UnityEngine
         {
             return new AnimatorStateInfo
             {
-                name = m_State,
                 normalizedTime = (Time.time - m_StateStart) / StateLength,
                 length = StateLength,
             };

@@ -22,7 +22,6 @@ namespace UnityEngine
     {
         public int startCharIdx;
         public int height;
-        public float topY;
     }
 
     public sealed class TextGenerator
@@ -66,12 +65,11 @@ namespace UnityEngine
         {
             string s = text;
             int height = m_Text.fontSize;
-            float top = m_Text.rectTransform.rect.yMax;
-            var lines = new List<UILineInfo> { new UILineInfo { startCharIdx = 0, height = height, topY = top } };
+            var lines = new List<UILineInfo> { new UILineInfo { startCharIdx = 0, height = height } };
             for (int i = 0; i < s.Length; i++)
             {
                 if (s[i] == '\n')
-                    lines.Add(new UILineInfo { startCharIdx = i + 1, height = height, topY = top - lines.Count * height });
+                    lines.Add(new UILineInfo { startCharIdx = i + 1, height = height });
             }
             return lines.ToArray();
         }

@@ -80,26 +80,10 @@ namespace UnityEngine.UI
     {
         [SerializeField] private bool m_Interactable = true;
 
-        public bool interactable
-        {
-            get => m_Interactable;
-            set => m_Interactable = value;
-        }
-
         // Interactable, and no parent CanvasGroup has interactable off.
         public virtual bool IsInteractable()
         {
             return m_Interactable && CanvasGroup.Allows(transform, g => g.interactable);
-        }
-
-        protected override void Awake()
-        {
-            base.Awake();
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)

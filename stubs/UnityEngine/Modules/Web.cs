@@ -86,10 +86,8 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
-        private volatile bool m_Done;
-        private string m_Error;
         private UnityWebRequestAsyncOperation m_Operation;
 
         public UnityWebRequest(string url)
@@ -99,37 +97,24 @@ namespace UnityEngine.Networking
 
         public string url { get; set; }
 
-        public bool isDone => m_Done;
-
-        public string error => m_Error;
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (m_Operation != null)
                 throw new InvalidOperationException("UnityWebRequest has already been sent");
-            m_Operation = new UnityWebRequestAsyncOperation(this);
+            m_Operation = new UnityWebRequestAsyncOperation();
             WebFetch.Start(url, (bytes, error) =>
             {
-                m_Error = error;
-                m_Done = true;
                 m_Operation.m_IsDone = true;
             });
             return m_Operation;
-        }
-
-        public void Dispose()
-        {
         }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        internal UnityWebRequestAsyncOperation()
         {
-            webRequest = request;
         }
-
-        public UnityWebRequest webRequest { get; }
     }
 
     public static class UnityWebRequestAssetBundle
