@@ -18,11 +18,8 @@ namespace Character
         public Text _Name;
         public Image _Icon;
 
-        public string _CharacterID { get; private set; }
-
         public void SetStyle(string characterID)
         {
-            _CharacterID = characterID;
             var ctrl = Singleton<CharacterCtrl>.Instance;
             _Name.text = ctrl.FindConfig(characterID).NameID.ToLanguage();
             _Icon.sprite = ctrl.LoadCharIconSprite(characterID);
