@@ -66,6 +66,7 @@ public class GameManager : MonoBehaviour
         Singleton<Character.CharacterCtrl>.Instance.GameStart();
         Singleton<Recall.RecallCtrl>.Instance.GameStart();
         Singleton<SchoolMasterCtrl>.Instance.GameStart();
+        MonoSingleton<GameViewManager>.Instance.OpenWindow<GameViewBase>(GameViewName.GameView_HangUp);
 
         // The time away has been read by the controllers' OnGameStart.
         Singleton<LocalDataCtrl>.Instance._PlayerData.LeaveGameTimeStamp = 0;

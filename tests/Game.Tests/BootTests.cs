@@ -17,6 +17,9 @@ public class BootTests
         Assert.Empty(TestEnv.Errors);
         Assert.Equal(2, seconds);
         Assert.NotNull(UIRoot.Instance.m_Canvas);
+        var hangUp = UIRoot.Instance.m_GameViewPanels[0].GetComponentInChildren<GameViewBase>();
+        Assert.Equal(GameViewName.GameView_HangUp, hangUp.m_WindowName);
+        Assert.True(hangUp.IsOpen && hangUp.gameObject.activeInHierarchy);
         // The shipped GameConfig: 3 plays a day before any bonus.
         Assert.Equal(3, Singleton<AnswerGameSystem.AnswerGameCtrl>.Instance.GetTimesLimitTotal());
         Assert.True(File.Exists(Path.Combine(TestEnv.DataPath, "Local", "PlayerData.json")));

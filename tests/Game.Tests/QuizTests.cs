@@ -16,10 +16,9 @@ public class QuizTests
         EventCentre.Broadcast(GameEventType.OnGetStudent_NoArgs);
     }
 
-    static AnswerItem OpenHangUp()
+    static AnswerItem HangUpAnswerItem()
     {
-        var view = MonoSingleton<GameViewManager>.Instance.OpenWindow<GameViewBase>(GameViewName.GameView_HangUp);
-        return view.GetComponentInChildren<AnswerItem>();
+        return UIRoot.Instance.m_GameViewPanels[0].GetComponentInChildren<AnswerItem>();
     }
 
     static void Click(Component button)
@@ -42,7 +41,7 @@ public class QuizTests
     public void EntryItemShowsItsStateAndRoutesClicksInOrder()
     {
         TestEnv.Boot();
-        var item = OpenHangUp();
+        var item = HangUpAnswerItem();
         TestEnv.Tick();
 
         Assert.Equal("还需5人解锁", Text(item, "Lock/LockText"));
@@ -148,7 +147,7 @@ public class QuizTests
     {
         TestEnv.Boot();
         Random.InitState(6);
-        var item = OpenHangUp();
+        var item = HangUpAnswerItem();
         Students(5);
         Click(item);
         var view = Ctrl._View;
@@ -233,7 +232,7 @@ public class QuizTests
     public void SupplementAdAddsATodayPlayAndClosesThePopUp()
     {
         TestEnv.Boot();
-        var item = OpenHangUp();
+        var item = HangUpAnswerItem();
         State.TodayPlayTimes = 5;
         Students(20);
         Click(item);

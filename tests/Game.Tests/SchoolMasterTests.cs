@@ -64,8 +64,7 @@ public class SchoolMasterTests
     public void ButtonShowsCountdownAndItsPopUpAddsTimeByRewardedAdUpToTheLimit()
     {
         TestEnv.Boot();
-        var view = MonoSingleton<GameViewManager>.Instance.OpenWindow<GameViewBase>(GameViewName.GameView_HangUp);
-        var button = view.GetComponentInChildren<SchoolMasterButton>();
+        var button = UIRoot.Instance.m_GameViewPanels[0].GetComponentInChildren<SchoolMasterButton>();
         Click(button);
         var pop = MonoSingleton<PopWindowManager>.Instance.GetWindow<Pop_OpenSchoolMaster>(PopWindowName.Pop_OpenSchoolMaster);
         Assert.True(pop.IsOpen);
