@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
+using DG.Tweening.Core;
 
 /// <summary>
 /// Builds reusable open and close tweens for a pop-up; the sequences are kept (auto-kill off) and

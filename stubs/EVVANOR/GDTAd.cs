@@ -9,10 +9,6 @@ namespace EVVANOR
     public class GDTAdConfig : ScriptableObject
     {
         public string appId;
-        public string bannerId;
-        public string interstitialId;
-        public string rewardId;
-        public string feedId;
     }
 
     public interface IAdInterface
