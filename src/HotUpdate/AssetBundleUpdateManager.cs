@@ -40,6 +40,9 @@ namespace HotUpdate
 	{
 		public bool isComplete = false;
 		private List<GameAssebundleInfo> update;
+		// The new manifest is kept until every changed bundle has arrived, so a failed one is fetched again.
+		private byte[] targetManifestBytes;
+		private bool downloadFailed;
 		AssetBundleUpdateProgressHelper printer = new AssetBundleUpdateProgressHelper();
 		private void _Print(object message)
 		{
@@ -64,6 +67,8 @@ namespace HotUpdate
 			{
 				yield return UpdateFromHttp();
 				CopyToLocal();
+				if (targetManifestBytes != null && !downloadFailed)
+					System.IO.File.WriteAllBytes(System.IO.Path.Combine(AssetBundleCommon.LOCAL, AssetBundleCommon.ConfigName), targetManifestBytes);
 			}
 			
 			printer.SetProgress(AssetBundleUpdateProgress.Complete);
@@ -96,6 +101,8 @@ namespace HotUpdate
 			var targetManifestUrl = System.IO.Path.Combine(AssetBundleCommon.GetUpdateUrl(), AssetBundleCommon.ConfigName);
 			var localManifestUrl = System.IO.Path.Combine(AssetBundleCommon.LOCAL, AssetBundleCommon.ConfigName);
 			update = new List<GameAssebundleInfo>();
+			targetManifestBytes = null;
+			downloadFailed = false;
 
 			UnityEngine.WWW targetManifestWWW = new UnityEngine.WWW(targetManifestUrl);
 			if (System.IO.File.Exists(localManifestUrl))
@@ -109,7 +116,7 @@ namespace HotUpdate
 
 			if (targetManifestWWW != null)
 			{
-				if (targetManifestWWW.isDone)
+				if (targetManifestWWW.isDone && string.IsNullOrEmpty(targetManifestWWW.error))
 				{
 					if (!string.IsNullOrEmpty(targetManifestWWW.text))
 					{
@@ -129,13 +136,16 @@ namespace HotUpdate
 				}
 			}
 
+			if (targetManifest == null)
+				yield break;
+
 			foreach (var l in targetManifest.abList)
 			{
 				var isDownload = false;
 				if (localManifest != null)
 				{
-					var localAB = localManifest.abList.FirstOrDefault(x => (x.abName == l.abName) && (x.abVersion != l.abVersion));
-					if (localAB != null)
+					var localAB = localManifest.abList.FirstOrDefault(x => x.abName == l.abName);
+					if (localAB == null || localAB.abVersion != l.abVersion)
 					{
 						isDownload = true;
 					}
@@ -149,7 +159,7 @@ namespace HotUpdate
 				}
 			}
 
-			System.IO.File.WriteAllBytes(localManifestUrl, targetManifestWWW.bytes);
+			targetManifestBytes = targetManifestWWW.bytes;
 		}
 
 		public IEnumerator UpdateFromHttp()
@@ -165,10 +175,10 @@ namespace HotUpdate
 				foreach (var info in update)
 				{
 					_Print("Load catch start " + info.url);
-					var www = new WWW(info.url);
+					using var www = new WWW(info.url);
 					
 					yield return www;
-					if (www.isDone)
+					if (www.isDone && string.IsNullOrEmpty(www.error))
 					{
 						var path = Path.Combine(AssetBundleCommon.CATCH, info.abName);
 						if (!IsInsideFolder(AssetBundleCommon.CATCH, path))
@@ -178,6 +188,10 @@ namespace HotUpdate
 						}
 						File.WriteAllBytes(path, www.bytes);
 						_Print("Load catch end " + path);
+					}
+					else
+					{
+						downloadFailed = true;
 					}
 				}
 

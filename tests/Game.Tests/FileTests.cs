@@ -59,10 +59,13 @@ public class FileTests
         var files = new Dictionary<string, string>();
         using var server = new FileServer(files);
         files["prefabs"] = "{\"assets\":[{\"type\":\"GameObject\",\"name\":\"Updated\"}]}";
-        files["manifest.cfg"] = Manifest(server.Url, "2");
         Environment.SetEnvironmentVariable("ASSETBUNDLE_UPDATE_URL", server.Url);
         try
         {
+            // No manifest on the server: the update ends with nothing fetched.
+            RunUpdate();
+            Assert.False(File.Exists(Path.Combine(AssetBundleCommon.LOCAL, "prefabs")));
+            files["manifest.cfg"] = Manifest(server.Url, "2");
             RunUpdate();
             Assert.Equal(files["prefabs"], File.ReadAllText(Path.Combine(AssetBundleCommon.LOCAL, "prefabs")));
             Assert.Empty(Directory.GetFiles(AssetBundleCommon.CATCH));
@@ -72,8 +75,16 @@ public class FileTests
             files["prefabs"] = "{\"assets\":[{\"type\":\"GameObject\",\"name\":\"Updated3\"}]}";
             RunUpdate();
             Assert.DoesNotContain("Updated3", File.ReadAllText(Path.Combine(AssetBundleCommon.LOCAL, "prefabs")));
+            // A failed download keeps the old bundle and is fetched again next time, with a bundle new to the list.
+            files.Remove("prefabs");
             files["manifest.cfg"] = Manifest(server.Url, "3");
             RunUpdate();
+            Assert.Contains("\"Updated\"", File.ReadAllText(Path.Combine(AssetBundleCommon.LOCAL, "prefabs")));
+            files["prefabs"] = "{\"assets\":[{\"type\":\"GameObject\",\"name\":\"Updated3\"}]}";
+            files["textures"] = "{\"assets\":[]}";
+            files["manifest.cfg"] = Manifest(server.Url, "3").Replace("]}", ",{\"abName\":\"textures\",\"abVersion\":\"1\",\"url\":\"" + server.Url + "textures\"}]}");
+            RunUpdate();
+            Assert.Equal(files["textures"], File.ReadAllText(Path.Combine(AssetBundleCommon.LOCAL, "textures")));
         }
         finally
         {

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
     [Obsolete("Use UnityWebRequest, a fully featured replacement which is more efficient and has additional features")]
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private volatile bool m_Done;
         private byte[] m_Bytes = Array.Empty<byte>();
@@ -36,6 +36,12 @@ namespace UnityEngine
         public string text => Encoding.UTF8.GetString(bytes);
 
         public override bool keepWaiting => !m_Done;
+
+        // Lets go of the downloaded bytes.
+        public void Dispose()
+        {
+            m_Bytes = Array.Empty<byte>();
+        }
     }
 }
 
