@@ -58,7 +58,7 @@ public class AssetBundleManager : MonoSingleton<AssetBundleManager>
 	{
 		_localAB_Path = AssetBundleCommon.LOCAL;
 		_streamingAB_Path = Path.Combine(Application.streamingAssetsPath, AssetBundlesFodlerName);
-		_streamingAB_Path = Path.Combine(_streamingAB_Path, AssetBundleCommon.GetPlatformName());
+		_streamingAB_Path = Path.Combine(_streamingAB_Path, AssetBundleCommon.GetPlatformName() ?? "");
 	}
 
 	bool GetLoadedAssetBundle(string AssetBundleName, out LoadedAssetBundle LoadedAssetBundle)

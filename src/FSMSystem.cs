@@ -110,14 +110,14 @@ public class FSMSystem
         }
 
         //Update the currentStateID and currentState		
-        currentStateID = id;
         foreach (FSMState state in states)
         {
-            if(state.ID == currentStateID)
+            if(state.ID == id)
             {
                 // Leave runs on the old state before the swap and Enter on the new one after.
                 currentState.DoBeforeLeaving();
 
+                currentStateID = id;
                 currentState = state;
 
                 currentState.DoBeforeEntering();

@@ -17,6 +17,7 @@ public class UIDrag : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHa
     /// UnityEvent&lt;T&gt; needs a concrete non-generic subclass to be shown and serialized in the
     /// Inspector.
     /// </summary>
+    [System.Serializable]
     public class UIDragEvent : UnityEvent<PointerEventData> {
 
     }

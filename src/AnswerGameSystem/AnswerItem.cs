@@ -173,7 +173,7 @@ namespace AnswerGameSystem
             {
                 _CD_Node.gameObject.SetActive(false);
             }
-            _CD_Fill.fillAmount = 1f;
+            _CD_Fill.fillAmount = (float)CD / CDMax;
             _ShinyAnim.SetBool("Shiny", CD <= 0);
         }
 

@@ -22,22 +22,20 @@ namespace GameEventSystem
 			CheckEventsDic(type, null);
 		}
 
-		private static void CheckEventsDic(string type, Delegate callback)
+		/// <returns>true when callback is already registered for type</returns>
+		private static bool CheckEventsDic(string type, Delegate callback)
 		{
 			if (!_EventsDic.ContainsKey(type))
 			{
 				_EventsDic.Add(type, new List<Delegate>());
 			}
 
-			if (callback != null)
-			{
-				_EventsDic[type].Contains(callback);
-			}
+			return callback != null && _EventsDic[type].Contains(callback);
 		}
 
 		public void AddListener(string key, CallBack callback)
 		{
-			CheckEventsDic(key, callback);
+			if (CheckEventsDic(key, callback)) return;
 			lock (_EventsDic[key])
 			{
 				_EventsDic[key].Add(callback);
@@ -46,7 +44,7 @@ namespace GameEventSystem
 
 		public void AddListener<T>(string key, CallBack<T> callback) where T : IGameEventArgs
 		{
-			CheckEventsDic(key, callback);
+			if (CheckEventsDic(key, callback)) return;
 			lock (_EventsDic[key])
 			{
 				_EventsDic[key].Add(callback);

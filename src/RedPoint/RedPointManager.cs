@@ -34,6 +34,11 @@ namespace RedPoint
             {
                 Singleton<RedPointManager>.Instance.Boradcast(instance.GetCondition());
             }
+            else
+            {
+                // 已查看过的红点也要刷新，否则离开时留下的红点不会消失
+                instance.Notice(instance.GetCondition());
+            }
         }
         public static void UnRegisteInstance(IRedPointReceiver instance)
         {

@@ -54,8 +54,8 @@ namespace SchoolMaster
             // still running.
             ToggleVisible(false);
 
-            // Subscribed in Awake, so start and end events still reach this object while it is
-            // disabled.
+            // Subscribed in Awake and removed in OnDestroy, so start and end events still reach
+            // this object while it is disabled.
             EventCentre.AddListener<SchoolMasterWorkStartArgs>(GameEventType.SchoolMasterWorkStart, SchoolMasterWorkStart);
             EventCentre.AddListener<SchoolMasterWorkEndArgs>(GameEventType.SchoolMasterWorkEnd, SchoolMasterWorkEnd);
         }
@@ -64,6 +64,12 @@ namespace SchoolMaster
         {
             _HasStart = true;
 
+        }
+
+        private void OnDestroy()
+        {
+            EventCentre.RemoveListener<SchoolMasterWorkStartArgs>(GameEventType.SchoolMasterWorkStart, SchoolMasterWorkStart);
+            EventCentre.RemoveListener<SchoolMasterWorkEndArgs>(GameEventType.SchoolMasterWorkEnd, SchoolMasterWorkEnd);
         }
 
         void OnEnable()

@@ -9,6 +9,7 @@ public class EventTests
         int calls = 0;
         GameEventSystem.CallBack<OnAppPauseArgs> listener = args => calls += args.isPause ? 1 : 10;
         EventCentre.AddListener(GameEventType.OnAppPause, listener);
+        EventCentre.AddListener(GameEventType.OnAppPause, listener);
 
         EventCentre.Broadcast(GameEventType.OnAppPause, new OnAppPauseArgs { isPause = true });
         EventCentre.RemoveListener(GameEventType.OnAppPause, listener);

@@ -104,6 +104,7 @@ public class MachineryTests
         fsm.DeleteState(run.ID);
         Assert.False(fsm.PerformTransition(go));
         Assert.Same(idle, fsm.CurrentState);
+        Assert.Equal(idle.ID, fsm.CurrentStateID);
         Assert.Equal(3, TestEnv.Errors.Count);
     }
 }

@@ -81,6 +81,7 @@ public class QuizTests
         TestEnv.Run(1f);
         Assert.True(item._CD_Node.gameObject.activeSelf);
         Assert.Matches(@"^正在收作业\n02:0[45]$", item._CD_Text.text);
+        Assert.InRange(item._CD_Fill.fillAmount, 124f / 300, 125f / 300);
         Click(item);
         Assert.Equal("正在收作业，请稍后再来答题", UIRoot.Instance._UIHints.GetComponentInChildren<Emoji.EmojiMessage>()._Text.text);
         Assert.Null(Ctrl._View);

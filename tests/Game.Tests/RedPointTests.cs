@@ -75,6 +75,9 @@ public class RedPointTests
         meet.gameObject.SetActive(false);
         Assert.True(Checked(RedPointType.MissionComplete, "M1"));
         Assert.True(pass._RedPoint.gameObject.activeSelf);
+        meet.gameObject.SetActive(true);
+        Assert.False(meetDot.gameObject.activeSelf);
+        meet.gameObject.SetActive(false);
         meet._NoticeType = RedPointType.AchieveBonus;
         meet._NeedMessage = "A1";
         meet.gameObject.SetActive(true);

@@ -143,6 +143,12 @@ public class SchoolMasterTests
         Assert.False(anim._Animator.gameObject.activeSelf);
         TestEnv.Run(5f);
         Assert.Equal("RunAway", anim._Animator.currentStateName);
+
+        // Once destroyed it no longer answers the work events.
+        Object.Destroy(root);
+        TestEnv.Tick();
+        Ctrl.AddWorkdTime(600);
+        Assert.Equal("RunAway", anim._Animator.currentStateName);
         Assert.Empty(TestEnv.Errors);
     }
 }
