@@ -111,7 +111,7 @@ public class MessageForWritter
                 bool isWasOpeningTag = isOpeningTag;
 
 
-                char next = value[i + 1];
+                char next = i < valueLength - 1 ? value[i + 1] : '\0';
                 isOpeningTag = i >= valueLength - 1 || next != '/';
                 if (isOpeningTag)
                 {

@@ -184,14 +184,15 @@ public class UIButton : Selectable, IPointerClickHandler
             if (!tweener.IsPlaying())
             {
                 // Replaces any earlier OnComplete on this tween, so only the latest callback
-                // fires. This includes the appear callback that restarts standby.
-                tweener.OnComplete(() =>
-                {
-                    if (callOnComplete != null)
+                // fires; without a callback the tween keeps its own (appear restarts standby).
+                if (callOnComplete != null)
+                    tweener.OnComplete(() =>
                     {
-                        callOnComplete.Invoke();
-                    }
-                });
+                        if (callOnComplete != null)
+                        {
+                            callOnComplete.Invoke();
+                        }
+                    });
                 tweener.Restart();
             }
         }

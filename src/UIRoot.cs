@@ -311,7 +311,7 @@ public class UIRoot : MonoBehaviour
     public void DoShakeLoop()
     {
         StopShake();
-        // Loops forever, so OnComplete only runs through StopShake's Complete call.
+        // Loops forever, so only StopShake ends it.
         shakeTweener = m_RegionResolutionTran.DOShakeAnchorPos(0.5f, new Vector2(8, 0), 50, 180, false, false).SetEase(Ease.Linear).SetLoops(-1)
           .SetAutoKill(true).OnComplete(() =>
           {
@@ -324,10 +324,11 @@ public class UIRoot : MonoBehaviour
         if (shakeTweener == null)
             return;
 
-        // Complete also triggers OnComplete; position is reset again afterwards for the case where
-        // the tween was already killed.
+        // Complete triggers OnComplete of a single shake; Kill ends a looping one, which Complete
+        // leaves alone, and position is reset again afterwards for both.
         shakeTweener.Pause();
         shakeTweener.Complete();
+        shakeTweener.Kill();
         shakeTweener = null;
         m_RegionResolutionTran.anchoredPosition = Vector2.zero;
     }

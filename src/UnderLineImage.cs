@@ -163,10 +163,10 @@ public class UnderLineImage : MonoBehaviour
             start = Mathf.Clamp(start, 0, chars.Length);
             end = Mathf.Clamp(end, 0, chars.Length);
             render.lineRectTransform.anchoredPosition = new Vector2(
-                scaleFactor * (chars[start].cursorPos.x + chars[end].cursorPos.x) / 2.0f + charWidthOffset,
+                scaleFactor * ((chars[start].cursorPos.x + chars[end].cursorPos.x) / 2.0f + charWidthOffset),
                 scaleFactor * ((chars[start].cursorPos.y - ((lineHeight) * 1)) + UnderLineOffset)
                 );
-            render.lineRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (scaleFactor * Mathf.Abs(chars[start].cursorPos.x - chars[end].cursorPos.x) + chars[end].charWidth));
+            render.lineRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (scaleFactor * (Mathf.Abs(chars[start].cursorPos.x - chars[end].cursorPos.x) + chars[end].charWidth)));
             render.lineRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, LineThick);
         }
     }

@@ -102,6 +102,6 @@ public class UrlManager : Singleton<UrlManager>
         {
             Application.OpenURL(url);
         }
-        return true;
+        return !string.IsNullOrEmpty(url);
     }
 }

@@ -117,7 +117,7 @@ namespace Character
         }
 
         /// <summary>
-        /// True if any character below its max level has a next-level requirement met by the total
+        /// True if any unlocked character below its max level has a next-level requirement met by the total
         /// riddle level count. A requirement that does not parse becomes int.MaxValue, so that
         /// entry never qualifies.
         /// </summary>
@@ -127,7 +127,7 @@ namespace Character
             {
                 var character = FindOwnCharacterData(item.Value.ID);
                 var maxLv = item.Value.MaxLevel;
-                if (character.Level < maxLv)
+                if (character.IsUnlock && character.Level < maxLv)
                 {
                     // LevelData[level] holds what the next level-up needs, as in CharacterLevelUp.
                     var needLv = item.Value.LevelData[character.Level].LeveUpLimitValue.ToInt(int.MaxValue);

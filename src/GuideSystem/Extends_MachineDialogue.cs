@@ -114,7 +114,7 @@ namespace GuideSystem
 				SetHighLightOn(dialogueWarpper._MainAnimNode.GetComponent<RectTransform>());
 				dialogueWarpper._Animator.Play(dialogueWarpper._Animator_EnterClip, -1,float.NegativeInfinity);
 				var animatorStateInfo = dialogueWarpper._Animator.GetCurrentAnimatorStateInfo(0);
-				yield return new WaitForSeconds(animatorStateInfo.normalizedTime);
+				yield return new WaitForSeconds(animatorStateInfo.length);
 					
 				var tmpStr = "";
 				for (var i = 0; i < dialogueWarpper._Messages.Length; i++)

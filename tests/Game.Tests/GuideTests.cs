@@ -108,7 +108,8 @@ public class GuideTests
         typeof(GuideDialogueAnimatorBetter).GetField("_DialogueSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(point, new[] { setting });
 
         MonoSingleton<GuideManager>.Instance.StartGuide((GuideGroupID)1);
-        TestEnv.Run(0.4f);
+        // The text starts once the 1 s enter clip has played.
+        TestEnv.Run(1.4f);
         Assert.Same(_Mask.transform, node.parent);
         Assert.Equal("Hel", writer._text.text);
 

@@ -18,7 +18,7 @@ public class LinkTests
         Assert.True(urls.OpenChannel(LinkType.Channel_MainPage));
         Assert.True(urls.OpenChannel(LinkType.Channel_RateUs));
         Assert.True(urls.OpenChannel(LinkType.Channel_MoreGame1));
-        Assert.True(urls.OpenChannel(LinkType.Channel_MoreGame2));
+        Assert.False(urls.OpenChannel(LinkType.Channel_MoreGame2));
         Assert.False(urls.OpenChannel(LinkType.Sina));
         Assert.Equal(new[] { Page, Page + "/review", "https://www.taptap.com/developer/YOUR_TAPTAP_DEVELOPER_ID" }, Application.OpenedUrls);
 
