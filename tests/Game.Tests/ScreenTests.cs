@@ -34,7 +34,7 @@ public class ScreenTests
     static string[] Hints() => UIRoot.Instance._UIHints.GetComponentsInChildren<Emoji.EmojiMessage>().Select(m => m._Text.text).ToArray();
 
     [Fact]
-    public void J8_PersistentBundleWinsAndAssetsLoadSyncAndAsync()
+    public void PersistentBundleWinsAndAssetsLoadSyncAndAsync()
     {
         BootWithTestPrefabs(1);
         var bundles = AssetBundleManager.Instance;
@@ -55,7 +55,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J10_PopUpsOpenOneAtATimeWithEffectMaskAndCallback()
+    public void PopUpsOpenOneAtATimeWithEffectMaskAndCallback()
     {
         TestEnv.Boot();
         var mask = UIRoot.Instance.m_popMask.gameObject;
@@ -142,7 +142,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J11_WindowsAreCreatedOnceReusedAndClosed()
+    public void WindowsAreCreatedOnceReusedAndClosed()
     {
         BootWithTestPrefabs();
         var windows = WindowManager.Instance;
@@ -165,7 +165,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J12_GameViewsOpenUnderTheirPanelAndClose()
+    public void GameViewsOpenUnderTheirPanelAndClose()
     {
         TestEnv.Boot();
         var views = MonoSingleton<GameViewManager>.Instance;
@@ -183,7 +183,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J13_UIRootAdaptsShowsTextsTransitionsShakesAndTips()
+    public void UIRootAdaptsShowsTextsTransitionsShakesAndTips()
     {
         void BootOn(int width, int height)
         {
@@ -214,7 +214,7 @@ public class ScreenTests
         float alpha = -1;
         root.ShowTransition(() => alpha = root.m_transManager._transitionTweenNode.GetComponent<Image>().color.a);
         TestEnv.Run(1.1f);
-        Assert.Equal(1f, alpha);   // the callback runs on black, then it fades back (J15)
+        Assert.Equal(1f, alpha);   // the callback runs on black, then it fades back
 
         var region = root.m_RegionResolutionTran;
         root.DoShake();
@@ -262,7 +262,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J14_HintsReplaceTheSingleMessageAndQueueTimedOnes()
+    public void HintsReplaceTheSingleMessageAndQueueTimedOnes()
     {
         TestEnv.Boot();
         var hints = UIRoot.Instance._UIHints;
@@ -284,7 +284,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J15_CrossFadeGoesToBlackAndBackBlockingInputOnlyWhileFading()
+    public void CrossFadeGoesToBlackAndBackBlockingInputOnlyWhileFading()
     {
         TestEnv.Boot();
         var fade = UIRoot.Instance.m_transManager._transitionTweenNode.GetComponent<Image>();
@@ -304,7 +304,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J25_ClickSoundMusicControlsSavedToggleAndAdPause()
+    public void ClickSoundMusicControlsSavedToggleAndAdPause()
     {
         TestEnv.Boot();
         var sources = GameManager.Instance.GetComponents<AudioSource>();
