@@ -54,7 +54,7 @@ public class ChannelTapTap : Singleton<ChannelTapTap>
     /// <summary>
     /// 打开TapTap应用
     /// </summary>
-    /// <returns>𠹺否可打开</returns>
+    /// <returns>是否可打开</returns>
     public bool Open()
     {
         if (IsTapTapInstalled())

@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class Rotate : MonoBehaviour
 {
-    //在固定的轴转动람Vector3
+    //在固定的轴转动的Vector3
     private Vector3 angle;
 
     // Use this for initialization
     void Start()
     {
-        //获取游戏物体เ旋转角度
+        //获取游戏物体的旋转角度
         angle = transform.eulerAngles;
     }
 
