@@ -9,10 +9,7 @@ public class GameObjectPool : SubPoolInfo<GameObject>
     {
     }
 
-    /// <summary>
-    /// Registered as the pool's before-unspawn hook, so this runs when an object is returned.
-    /// </summary>
-    protected override void AfterSpawn(GameObject obj)
+    protected override void BeforeUnSpawn(GameObject obj)
     {
         obj.gameObject.SetActive(false);
     }

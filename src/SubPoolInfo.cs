@@ -29,7 +29,7 @@ public abstract class SubPoolInfo<T> where T : UnityEngine.Object
         this.ID = ID;
         this.PoolLimitNumber = limitNumber;
         this.Prefab = prefab;
-        _myPool.Init(BeforeSpawn, AfterSpawn, CreateNew);
+        _myPool.Init(BeforeSpawn, BeforeUnSpawn, CreateNew);
     }
 
     /// <summary>
@@ -62,7 +62,7 @@ public abstract class SubPoolInfo<T> where T : UnityEngine.Object
 
     protected abstract void BeforeSpawn(T obj);
 
-    protected abstract void AfterSpawn(T obj);
+    protected abstract void BeforeUnSpawn(T obj);
 
     protected abstract T CreateNew();
 }

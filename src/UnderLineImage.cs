@@ -130,10 +130,10 @@ public class UnderLineImage : MonoBehaviour
             return;
         }
 
-        Canvas canvasID = gameObject.GetComponentInParent<Canvas>();
+        Canvas canvas = gameObject.GetComponentInParent<Canvas>();
         // Generator positions are in canvas-scaled pixels; multiplying by the inverse brings them
         // back to local units.
-        float scaleFactor = 1f / canvasID.scaleFactor;
+        float scaleFactor = 1f / canvas.scaleFactor;
         this.ResizeUnderline(lines.Length);
 
         float lineHeight, charWidthOffset;

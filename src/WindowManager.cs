@@ -70,19 +70,19 @@ public class WindowManager : MonoBehaviour
         // 如果不存在，则创建该窗口并保存
         if (!m_WindowDic.TryGetValue(Name, out window))
         {
-            GameObject gameObject = null;
+            GameObject prefab = null;
             lock (m_WindowPrefabDic)
             {
                 // Falls back to a synchronous load when the window is requested before its async
                 // load has finished.
-                if (!m_WindowPrefabDic.TryGetValue(Name.ToString(), out gameObject))
+                if (!m_WindowPrefabDic.TryGetValue(Name.ToString(), out prefab))
                 {
-                    gameObject = AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs,
+                    prefab = AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs,
                                 Name.ToString());
-                    m_WindowPrefabDic.Add(Name.ToString(), gameObject);
+                    m_WindowPrefabDic.Add(Name.ToString(), prefab);
                 }
             }
-            GameObject asset = Instantiate(gameObject);
+            GameObject asset = Instantiate(prefab);
             //设置窗体所属画布
             window = asset.GetComponent<WindowBase>();
             // The window's own m_Depth picks the parent panel, so it must be a valid index into
