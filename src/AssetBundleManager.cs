@@ -32,9 +32,9 @@ public class AssetBundleManager : MonoSingleton<AssetBundleManager>
 				{
 					// Add throws if the name is already present, so a bundle must never be loaded
 					// by two routes at once.
-					m_LoadedAssetBundles.Add(Request.Key.ToString(), new LoadedAssetBundle(Request.Value.assetBundle));
+					m_LoadedAssetBundles.Add(Request.Key, new LoadedAssetBundle(Request.Value.assetBundle));
 				}
-				Keys.Add(Request.Key.ToString());
+				Keys.Add(Request.Key);
 			}
 		}
 

@@ -206,7 +206,6 @@ namespace Character
             {
                 character.IsUnlock = true;
                 character.Level = 0;
-                var charConfig = FindConfig(characterID);
                 if (showMessage)
                     UnlockCharacterMessage(characterID);
 

@@ -28,11 +28,9 @@ namespace EVVANOR
         }
         static void Init()
         {
-            GDTAdConfig config = null;
-            string path = "";
-            path = Path.Combine(Tools.GetPlatformName(), EVVANOR.ChannelName);
+            string path = Path.Combine(Tools.GetPlatformName(), EVVANOR.ChannelName);
             path = Path.Combine(path, "GDTAdAsset");
-            config = Resources.Load<GDTAdConfig>(path);
+            GDTAdConfig config = Resources.Load<GDTAdConfig>(path);
             if (config == null)
             {
                 Debug.LogError("-------->没找到-广点通-广告配置文件:  Resources/" + path);

@@ -107,8 +107,7 @@ namespace HotUpdate
 			UnityEngine.WWW targetManifestWWW = new UnityEngine.WWW(targetManifestUrl);
 			if (System.IO.File.Exists(localManifestUrl))
 			{
-				var s = System.IO.Path.Combine(AssetBundleCommon.LOCAL, AssetBundleCommon.ConfigName);
-				localManifestWWW = new UnityEngine.WWW("file:///" + s);
+				localManifestWWW = new UnityEngine.WWW("file:///" + localManifestUrl);
 			}
 
 			yield return targetManifestWWW;
